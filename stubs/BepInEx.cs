@@ -1,0 +1,44 @@
+// Stand-in for the mod loader (BepInEx, IL2CPP flavour): only what the plug-in uses.
+using System;
+using System.Collections;
+using UnityEngine;
+
+namespace BepInEx
+{
+	public class BepInPlugin : Attribute
+	{
+		public BepInPlugin(string guid, string name, string version)
+		{
+		}
+	}
+	public class BepInDependency : Attribute
+	{
+		public enum DependencyFlags { HardDependency }
+		public BepInDependency(string guid, DependencyFlags flags)
+		{
+		}
+	}
+}
+namespace BepInEx.Logging
+{
+	// The plug-in imports this namespace and calls nothing in it.
+	public class ManualLogSource
+	{
+	}
+}
+namespace BepInEx.Unity.IL2CPP
+{
+	public abstract class BasePlugin
+	{
+		public abstract void Load();
+		public T AddComponent<T>() where T : Component, new() => new GameObject().AddComponent<T>();
+	}
+}
+namespace BepInEx.Unity.IL2CPP.Utils.Collections
+{
+	public static class CollectionExtensions
+	{
+		// Managed and engine routines are one kind here.
+		public static IEnumerator WrapToIl2Cpp(this IEnumerator routine) => routine;
+	}
+}
