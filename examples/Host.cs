@@ -1,0 +1,40 @@
+// The host's part: loads the plug-in as the loader does, starts an expedition and lets time run.
+#:project ../src/GlueFix.csproj
+#:property Nullable=disable
+#:property PublishAot=false
+using System.Linq;
+using BepInEx;
+using BepInEx.Unity.IL2CPP;
+using LevelGeneration;
+using UnityEngine;
+using Land = GlueGunProjectile.eGlueLandingType;
+
+var plugin = typeof(GlueFix.Plugin).Assembly.GetTypes().First(t => t.IsDefined(typeof(BepInPlugin), false));
+((BasePlugin)System.Activator.CreateInstance(plugin)).Load();
+Player.PlayerManager.LocalPlayer = new() { m_courseNode = new(new(1), new(1)) };
+var spitter = new GameObject().AddComponent<InfectionSpitter>();
+spitter.m_courseNode = new(new(2), new(5));
+spitter.m_purrLoopPlaying = true;
+GTFO.API.EventAPI.RaiseExpeditionStarted();
+
+GlueGunProjectile Blob(Land land, GameObject hit)
+{
+	var blob = new GameObject().AddComponent<GlueGunProjectile>();
+	blob.m_collisionLandingType = land;
+	blob.m_projLastRayHitCollider = hit?.AddComponent<Collider>();
+	return blob;
+}
+GameObject Door(eDoorStatus status)
+{
+	var door = new GameObject();
+	door.AddComponent<LG_WeakDoor>().LastStatus = status;
+	return new GameObject { parent = door };
+}
+Blob(Land.Hovering, null);
+Blob(Land.Hovering, new GameObject());
+Blob(Land.Shutter, new GameObject());
+Blob(Land.Shutter, Door(eDoorStatus.Closed));
+Blob(Land.Shutter, Door(eDoorStatus.Open_Destroyed));
+ProjectileManager.WantToDestroyGlue(Blob(Land.Hovering, null).SyncID);
+CoroutineManager.Advance(260);
+Debug.Log($"blobs left after {Clock.Time} s: {UnityEngine.Object.FindObjectsOfType<GlueGunProjectile>().Length}");
