@@ -13,28 +13,21 @@ var plugin = typeof(GlueFix.Plugin).Assembly.GetTypes().First(t => t.IsDefined(t
 ((BasePlugin)System.Activator.CreateInstance(plugin)).Load();
 Player.PlayerManager.LocalPlayer = new() { m_courseNode = new(new(1), new(1)) };
 var spitter = new GameObject().AddComponent<InfectionSpitter>();
-spitter.m_courseNode = new(new(2), new(5));
-spitter.m_purrLoopPlaying = true;
+(spitter.m_courseNode, spitter.m_purrLoopPlaying) = (new(new(2), new(5)), true);
 GTFO.API.EventAPI.RaiseExpeditionStarted();
 
-GlueGunProjectile Blob(Land land, GameObject hit)
+GlueGunProjectile Blob(Land land, GameObject hit, eDoorStatus? door = null)
 {
+	if (door is eDoorStatus status)
+		(hit.parent = new()).AddComponent<LG_WeakDoor>().LastStatus = status;
 	var blob = new GameObject().AddComponent<GlueGunProjectile>();
-	blob.m_collisionLandingType = land;
-	blob.m_projLastRayHitCollider = hit?.AddComponent<Collider>();
+	(blob.m_collisionLandingType, blob.m_projLastRayHitCollider) = (land, hit?.AddComponent<Collider>());
 	return blob;
 }
-GameObject Door(eDoorStatus status)
-{
-	var door = new GameObject();
-	door.AddComponent<LG_WeakDoor>().LastStatus = status;
-	return new GameObject { parent = door };
-}
 Blob(Land.Hovering, null);
-Blob(Land.Hovering, new GameObject());
-Blob(Land.Shutter, new GameObject());
-Blob(Land.Shutter, Door(eDoorStatus.Closed));
-Blob(Land.Shutter, Door(eDoorStatus.Open_Destroyed));
+Blob(Land.Hovering, new());
+Blob(Land.Shutter, new(), eDoorStatus.Closed);
+Blob(Land.Shutter, new(), eDoorStatus.Open_Destroyed);
 ProjectileManager.WantToDestroyGlue(Blob(Land.Hovering, null).SyncID);
 CoroutineManager.Advance(260);
 Debug.Log($"blobs left after {Clock.Time} s: {UnityEngine.Object.FindObjectsOfType<GlueGunProjectile>().Length}");

@@ -5,26 +5,16 @@ using UnityEngine;
 
 namespace BepInEx
 {
-	public class BepInPlugin : Attribute
-	{
-		public BepInPlugin(string guid, string name, string version)
-		{
-		}
-	}
-	public class BepInDependency : Attribute
+	public class BepInPlugin(string guid, string name, string version) : Attribute;
+	public class BepInDependency(string guid, BepInDependency.DependencyFlags flags) : Attribute
 	{
 		public enum DependencyFlags { HardDependency }
-		public BepInDependency(string guid, DependencyFlags flags)
-		{
-		}
 	}
 }
 namespace BepInEx.Logging
 {
-	// The plug-in imports this namespace and calls nothing in it.
-	public class ManualLogSource
-	{
-	}
+	// Imported by the plug-in, which calls nothing in it.
+	public class ManualLogSource;
 }
 namespace BepInEx.Unity.IL2CPP
 {

@@ -1,5 +1,4 @@
-// Stand-in for the game: the foam blob, the spitter, course nodes, the local player, the clock,
-// the coroutine runner, the projectile manager and the weak door.
+// Stand-in for the game: only what the plug-in uses, and the host's Advance.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -71,14 +70,12 @@ public static class ProjectileManager
 public static class CoroutineManager
 {
 	static readonly List<(IEnumerator routine, float wake)> waiting = new();
-	// Runs the routine up to its next yield, then has it wait the seconds it asks for.
 	public static void StartCoroutine(IEnumerator routine, object owner)
 	{
 		if (routine.MoveNext())
 			waiting.Add((routine, Clock.Time + ((WaitForSeconds)routine.Current).seconds));
 	}
-	// The host's frames, a quarter second each: the clock moves on and each routine whose wait is
-	// over runs on.
+	// Frames of 0.25 s; a routine runs on once its wait is over.
 	public static void Advance(float seconds)
 	{
 		for (var end = Clock.Time + seconds; Clock.Time < end;)

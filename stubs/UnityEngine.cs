@@ -1,5 +1,4 @@
-// Stand-in for the engine: objects that equal null once destroyed, GameObjects with components and
-// a parent, the log and the coroutine wait.
+// Stand-in for the engine: only what the plug-in uses; destroyed objects equal null.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -53,12 +52,8 @@ public class Component : Object
 	{
 	}
 }
-public class MonoBehaviour : Component
-{
-}
-public class Collider : Component
-{
-}
+public class MonoBehaviour : Component;
+public class Collider : Component;
 public static class Debug
 {
 	public static void Log(object message) => Console.WriteLine(message);

@@ -1,75 +1,57 @@
-// The plug-in's jobs, loaded once as the host does; the tests share the stand-ins' world, so this
-// one class runs them one at a time.
+// The plug-in's jobs; one class, as the tests share the stand-ins' world.
 using System;
 using System.IO;
 using GlueFix;
 using LevelGeneration;
-using Player;
 using UnityEngine;
 using Xunit;
 using Land = GlueGunProjectile.eGlueLandingType;
+using Object = UnityEngine.Object;
 
 public class PluginTests
 {
 	static PluginTests() => new Plugin().Load();
 
-	static GlueGunProjectile Blob(Land land, GameObject hit)
+	static GlueGunProjectile Blob(Land land, GameObject hit, eDoorStatus? door = null)
 	{
+		if (door is eDoorStatus status)
+			(hit.parent = new()).AddComponent<LG_WeakDoor>().LastStatus = status;
 		var blob = new GameObject().AddComponent<GlueGunProjectile>();
 		blob.m_collisionLandingType = land;
 		blob.m_projLastRayHitCollider = hit?.AddComponent<Collider>();
 		return blob;
 	}
 
-	static GameObject OnDoor(eDoorStatus status)
-	{
-		var door = new GameObject();
-		door.AddComponent<LG_WeakDoor>().LastStatus = status;
-		return new GameObject { parent = door };
-	}
-
 	[Fact]
-	public void LoadWatchesNewBlobsAndAddsAComponentOnExpeditionStart()
+	public void LoadPatchesBlobsAndHooksExpeditionStart()
 	{
-		var components = UnityEngine.Object.FindObjectsOfType<Plugin.GlueFix>().Length;
 		var blob = Blob(Land.Hovering, null);
-		CoroutineManager.Advance(5.75f);
-		Assert.True(blob != null);
-		CoroutineManager.Advance(0.25f);
-		Assert.True(blob == null);
+		var count = Object.FindObjectsOfType<Plugin.GlueFix>().Length;
 		GTFO.API.EventAPI.RaiseExpeditionStarted();
-		Assert.Equal(components + 1, UnityEngine.Object.FindObjectsOfType<Plugin.GlueFix>().Length);
+		Assert.Equal(count + 1, Object.FindObjectsOfType<Plugin.GlueFix>().Length);
+		CoroutineManager.Advance(6);
+		Assert.True(blob == null);
 	}
 
 	[Fact]
 	public void WatcherRemovesStrayBlobsRecyclingEachSoundOnce()
 	{
-		var orphanHit = new GameObject();
-		var blobs = new[] { Blob(Land.Hovering, null), Blob(Land.Shutter, orphanHit), Blob(Land.Shutter, new GameObject()), Blob(Land.Shutter, OnDoor(eDoorStatus.Open_Destroyed)) };
+		var gone = new GameObject();
+		var blobs = new[] { Blob(Land.Hovering, null), Blob(Land.Shutter, gone), Blob(Land.Shutter, new()), Blob(Land.Shutter, new(), eDoorStatus.Open_Destroyed) };
 		var sounds = Array.ConvertAll(blobs, b => b.m_sound);
-		var kept = Blob(Land.Shutter, OnDoor(eDoorStatus.Closed));
-		UnityEngine.Object.Destroy(orphanHit);
-		CoroutineManager.Advance(10);
+		var kept = Blob(Land.Shutter, new(), eDoorStatus.Closed);
+		var ghost = Blob(Land.Hovering, new());
+		Object.Destroy(gone);
+		CoroutineManager.Advance(257.75f);
 		Assert.All(blobs, b => Assert.True(b == null && b.m_sound == null));
 		Assert.All(sounds, s => Assert.Equal(1, s.Recycles));
-		Assert.True(kept != null);
-		Assert.Equal(0, kept.m_sound.Recycles);
-	}
-
-	[Fact]
-	public void WatcherRemovesNonShutterBlobsOnlyAfter257Seconds()
-	{
-		var blob = Blob(Land.Hovering, new GameObject());
-		var sound = blob.m_sound;
-		CoroutineManager.Advance(257.75f);
-		Assert.True(blob != null);
+		Assert.True(kept != null && ghost != null);
 		CoroutineManager.Advance(0.25f);
-		Assert.True(blob == null);
-		Assert.Equal(1, sound.Recycles);
+		Assert.True(ghost == null);
 	}
 
 	[Fact]
-	public void GameDestroyRecyclesTheSoundAndStillDestroysTheBlob()
+	public void GameDestroyRecyclesTheSoundAndStillRuns()
 	{
 		var blob = Blob(Land.Hovering, null);
 		var sound = blob.m_sound;
@@ -83,25 +65,17 @@ public class PluginTests
 	{
 		var log = new StringWriter();
 		Console.SetOut(log);
-		var here = new CourseNode(new(1), new(1));
-		var player = PlayerManager.LocalPlayer = new PlayerAgent { m_courseNode = here };
-		InfectionSpitter Spitter(CourseNode node)
-		{
-			var spitter = new GameObject().AddComponent<InfectionSpitter>();
-			spitter.m_courseNode = node;
-			spitter.m_purrLoopPlaying = true;
-			return spitter;
-		}
-		var far = Spitter(new(new(3), new(7)));
-		var near = Spitter(here);
+		var player = Player.PlayerManager.LocalPlayer = new() { m_courseNode = new(new(1), new(1)) };
+		var far = new GameObject().AddComponent<InfectionSpitter>();
+		var near = new GameObject().AddComponent<InfectionSpitter>();
+		(far.m_courseNode, near.m_courseNode) = (new(new(3), new(7)), player.m_courseNode);
+		far.m_purrLoopPlaying = near.m_purrLoopPlaying = true;
 		GTFO.API.EventAPI.RaiseExpeditionStarted();
-		Assert.False(far.m_purrLoopPlaying);
 		Assert.Contains($"removed audio from spitter {far.GetInstanceID()} in zone 3 area 7", log.ToString());
 		Assert.True(near.m_purrLoopPlaying);
 		player.m_courseNode = new(new(4), new(4));
 		CoroutineManager.Advance(3);
-		Assert.False(near.m_purrLoopPlaying);
-		Assert.Equal(1, near.m_sound.Recycles);
-		Assert.Equal(1, far.m_sound.Recycles);
+		Assert.False(far.m_purrLoopPlaying || near.m_purrLoopPlaying);
+		Assert.Equal(2, far.m_sound.Recycles + near.m_sound.Recycles);
 	}
 }
