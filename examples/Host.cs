@@ -30,4 +30,4 @@ Blob(Land.Shutter, new(), eDoorStatus.Closed);
 Blob(Land.Shutter, new(), eDoorStatus.Open_Destroyed);
 ProjectileManager.WantToDestroyGlue(Blob(Land.Hovering, null).SyncID);
 CoroutineManager.Advance(260);
-Debug.Log($"blobs left after {Clock.Time} s: {UnityEngine.Object.FindObjectsOfType<GlueGunProjectile>().Length}");
+Debug.Log($"blobs left: {UnityEngine.Object.FindObjectsOfType<GlueGunProjectile>().Length}");

@@ -13,7 +13,6 @@ public class SoundPlayer
 public class GlueGunProjectile : MonoBehaviour
 {
 	public enum eGlueLandingType { Hovering, Shutter }
-	static int lastSyncID;
 	public int SyncID;
 	public SoundPlayer m_sound;
 	public eGlueLandingType m_collisionLandingType;
@@ -21,7 +20,7 @@ public class GlueGunProjectile : MonoBehaviour
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	internal override void Awake()
 	{
-		SyncID = ++lastSyncID;
+		SyncID = GetInstanceID();
 		m_sound = new SoundPlayer();
 	}
 	[MethodImpl(MethodImplOptions.NoInlining)]
