@@ -1,4 +1,4 @@
-// The host's part: loads the plug-in as the loader does, starts an expedition and lets time run.
+// The host's part: loads the plug-in, starts an expedition, lets time run.
 #:project ../src/GlueFix.csproj
 #:property Nullable=disable
 #:property PublishAot=false

@@ -113,8 +113,8 @@ public class Plugin : BasePlugin
 
 					if(blob.m_collisionLandingType == GlueGunProjectile.eGlueLandingType.Shutter)
 					{
-						// A Shutter blob whose last hit collider has no gameObject is removed.
-						if(blob.m_projLastRayHitCollider.gameObject==null)
+						// A Shutter blob whose last hit collider or its gameObject is gone is removed.
+						if(blob.m_projLastRayHitCollider==null || blob.m_projLastRayHitCollider.gameObject==null)
 						{
 							Debug.Log("a true orphan is found and removed " + blob.SyncID);
 							if(blob.m_sound!=null)
@@ -122,7 +122,7 @@ public class Plugin : BasePlugin
 							blob.m_sound = null;
 							ProjectileManager.WantToDestroyGlue(blob.SyncID);
 						}
-						if(blob.m_projLastRayHitCollider.gameObject!=null)
+						if(blob.m_projLastRayHitCollider!=null && blob.m_projLastRayHitCollider.gameObject!=null)
 						{
 						LevelGeneration.LG_WeakDoor door = blob.m_projLastRayHitCollider.gameObject.GetComponentInParent<LevelGeneration.LG_WeakDoor>();
 						// A Shutter blob is kept only while an LG_WeakDoor exists in the

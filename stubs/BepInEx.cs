@@ -13,7 +13,6 @@ namespace BepInEx
 }
 namespace BepInEx.Logging
 {
-	// Imported by the plug-in, which calls nothing in it.
 	public class ManualLogSource;
 }
 namespace BepInEx.Unity.IL2CPP

@@ -26,7 +26,7 @@ public class GlueGunProjectile : MonoBehaviour
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void SyncDestroy() => Destroy(gameObject);
 	// Whether what the blob last hit is still there.
-	public bool CollisionCheck(bool force) => m_projLastRayHitCollider != null && m_projLastRayHitCollider.gameObject != null;
+	public bool CollisionCheck(bool force) => m_projLastRayHitCollider != null;
 }
 public class InfectionSpitter : MonoBehaviour
 {

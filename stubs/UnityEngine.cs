@@ -47,7 +47,8 @@ public class GameObject : Object
 }
 public class Component : Object
 {
-	public GameObject gameObject;
+	// Throws once destroyed, as in the engine.
+	public GameObject gameObject { get => this == null ? throw null : field; set; }
 	internal virtual void Awake()
 	{
 	}
