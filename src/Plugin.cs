@@ -75,7 +75,7 @@ public class Plugin : BasePlugin
 			var id = spit.GetInstanceID();
 			var plr = Player.PlayerManager.GetLocalPlayerAgent();
 
-			while(true)
+			while(spit!=null && plr!=null)
 			{
 				// Purring stops only while the player is in a different course node; clearing the
 				// flag keeps later passes from calling CleanupSound again.
