@@ -94,7 +94,6 @@ public class Plugin : BasePlugin
 			// first pass sees about 6 s, and the ghost rule first fires on the pass after 257 s.
 			float alku = Clock.Time;
 			yield return new WaitForSeconds(6f);
-			var id = blob.SyncID;
 			if(blob!=null)
 			{
 				while(blob!=null)
